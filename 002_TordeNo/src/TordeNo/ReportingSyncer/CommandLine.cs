@@ -103,13 +103,13 @@ namespace TordeNo.ReportingSyncer
             {
                 foreach (string s in args)
                 {
-                    // Each argument is lowercased whole, so values such as the input path and task
-                    // name lose their case; splitting on the first colon only keeps colons inside
-                    // a value, e.g. "/input:C:\data" gives "input" and "c:\data".
-                    string[] p = s.ToLower().Split(new char[] { ':' }, 2);
+                    // Only the key is lowercased, so values keep their case; splitting on the first
+                    // colon only keeps colons inside a value, e.g. "/input:C:\data" gives "input"
+                    // and "C:\data".
+                    string[] p = s.Split(new char[] { ':' }, 2);
                     // An argument with no colon makes p[1] out of range, and a repeated key makes
                     // Add throw; both surface as an ArgumentException.
-                    _command.Add(p[0].Replace("/", string.Empty), p[1]);
+                    _command.Add(p[0].ToLower().Replace("/", string.Empty), p[1]);
                 }
             }
             catch (Exception e)

@@ -20,9 +20,7 @@ namespace TordeNo.ReportingSyncer
             int r = -1;
             int taskID = 0;
             string inputFolder = _cmd.InputDir;
-            // Never assigned from the command line, so every record is stored with an empty task
-            // name.
-            string taskName = string.Empty;
+            string taskName = _cmd.TaskName;
             string type = string.Empty;
            
 
@@ -64,7 +62,7 @@ namespace TordeNo.ReportingSyncer
                 }
             }
 
-            // Still -1 here, so even a successful run returns -1.
+            r = 0;
             return r;
         }
 
