@@ -90,7 +90,8 @@ namespace ReportingSyncer.Tests
                 Assert.All(trends, t => Assert.True(t.IsActive && t.type == "trend" && t.TaskName == "My Task"));
             }
 
-            var second = Folder("again\t1\t1\t1\tdraw\n", "1\tx\tx\t2026-02-01\t1\t1\t1\t1\t4\n");
+            // Blank lines around the rows are skipped.
+            var second = Folder("\nagain\t1\t1\t1\tdraw\n\n", "1\tx\tx\t2026-02-01\t1\t1\t1\t1\t4\n\n");
             Assert.Equal(0, Run(out _, "/input:" + second, "/taskid:9101", "/taskname:My Task"));
             using (var ctx = new DbStoreContext())
             {

@@ -6,8 +6,8 @@ namespace ReportingSyncer
     class Program
     {
         /// <summary>
-        /// Any failure, including a missing or malformed argument, is swallowed and reported only
-        /// as exit code -1.
+        /// Any failure, including a missing or malformed argument, prints its message and returns
+        /// exit code -1.
         /// </summary>
         static int Main(string[] args)
         {
@@ -18,8 +18,9 @@ namespace ReportingSyncer
                 DataSyncer syncer = new DataSyncer(cmd);
                 result = syncer.RunInCommandLineMode();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.WriteLine(ex.Message);
             }
             return result;
         }

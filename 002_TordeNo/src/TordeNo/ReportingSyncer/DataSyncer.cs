@@ -172,8 +172,11 @@ namespace TordeNo.ReportingSyncer
                     while ((line = sr.ReadLine()) != null)
                     {
                         // A line with more fields than the header throws; fewer leaves the
-                        // remaining columns null, and an empty line becomes a row of one empty
-                        // field.
+                        // remaining columns null. Blank lines are skipped.
+                        if (string.IsNullOrWhiteSpace(line))
+                        {
+                            continue;
+                        }
                         string[] cs = line.Split(new char[] { '\t' });
                         dt.Rows.Add(cs);
                     }
