@@ -17,7 +17,6 @@ namespace TordeNo.ReportingSyncer
 
         internal int RunInCommandLineMode()
         {
-            int r = -1;
             int taskID = 0;
             string inputFolder = _cmd.InputDir;
             string taskName = _cmd.TaskName;
@@ -62,8 +61,7 @@ namespace TordeNo.ReportingSyncer
                 }
             }
 
-            r = 0;
-            return r;
+            return 0;
         }
 
         /// <summary>
@@ -90,9 +88,8 @@ namespace TordeNo.ReportingSyncer
                                 ctx.Bars.Remove(r);
                             }
                         }
-                        foreach (var row in rows)
+                        foreach (DataRow r in rows)
                         {
-                            DataRow r = row;
                             Bar b = new Bar();
                             b.KeyWord = r.Field<string>(0);
                             // Columns are read by position, not header name: keyword, B1 better,
@@ -124,9 +121,8 @@ namespace TordeNo.ReportingSyncer
                                 ctx.Trends.Remove(r);
                             }
                         }
-                        foreach (var row in rows)
+                        foreach (DataRow r in rows)
                         {
-                            DataRow r = row;
                             Trend b = new Trend();
                             // Columns 1 and 2 are not read; the id comes from the file, so
                             // duplicate ids in one file fail at SaveChanges.
