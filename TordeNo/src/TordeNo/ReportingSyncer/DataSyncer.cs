@@ -123,24 +123,24 @@ namespace TordeNo.ReportingSyncer
                         }
                         foreach (DataRow r in rows)
                         {
-                            Trend b = new Trend();
+                            Trend t = new Trend();
                             // Columns 1 and 2 are not read; the id comes from the file, so
                             // duplicate ids in one file fail at SaveChanges.
-                            b.id = Convert.ToInt32(r.Field<string>(0));
-                            b.TaskID = taskId;
+                            t.id = Convert.ToInt32(r.Field<string>(0));
+                            t.TaskID = taskId;
                             // Parsed with the current culture, so the date format in the file must
                             // match the machine's settings.
-                            b.Time = Convert.ToDateTime(r.Field<string>(3));
-                            b.B1Better = Convert.ToInt32(r.Field<string>(4));
-                            b.Equal = Convert.ToInt32(r.Field<string>(5));
-                            b.B2Better = Convert.ToInt32(r.Field<string>(6));
-                            b.UnCertain = Convert.ToInt32(r.Field<string>(7));
-                            b.GrandTotal = Convert.ToInt32(r.Field<string>(8));
-                            b.TaskName = taskName;
-                            b.IsActive = true;
-                            b.type = type;
+                            t.Time = Convert.ToDateTime(r.Field<string>(3));
+                            t.B1Better = Convert.ToInt32(r.Field<string>(4));
+                            t.Equal = Convert.ToInt32(r.Field<string>(5));
+                            t.B2Better = Convert.ToInt32(r.Field<string>(6));
+                            t.UnCertain = Convert.ToInt32(r.Field<string>(7));
+                            t.GrandTotal = Convert.ToInt32(r.Field<string>(8));
+                            t.TaskName = taskName;
+                            t.IsActive = true;
+                            t.type = type;
 
-                            ctx.Trends.Add(b);
+                            ctx.Trends.Add(t);
                         }
                         ctx.SaveChanges();
                     }
